@@ -1,0 +1,21 @@
+/*
+ * Serializable record for one particle showcase entry: its text, prefab, placement and weapon
+ * flag.
+ */
+using UnityEngine;
+
+[System.Serializable]
+public class ParticleExamples
+{
+    public string title;
+
+    [TextArea]
+    public string description;
+
+    public bool isWeaponEffect;
+    public GameObject particleSystemGO;
+
+    public Vector3 particlePosition;
+    public Vector3 particleRotation;
+
+}
