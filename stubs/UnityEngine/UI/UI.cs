@@ -1,0 +1,28 @@
+/*
+ * Stand-in for the Unity engine's UI: a text label and a button that calls its listeners when
+ * clicked.
+ */
+using System;
+
+namespace UnityEngine.UI
+{
+    public class Text : Component
+    {
+        public string text = "";
+    }
+
+    public class Button : Component
+    {
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public class ButtonClickedEvent
+        {
+            Action listeners;
+
+            public void AddListener(Action call) => listeners += call;
+
+            /// <summary>Host side: a click.</summary>
+            public void Invoke() => listeners?.Invoke();
+        }
+    }
+}
