@@ -258,7 +258,7 @@ public class JobTests
         Assert.Equal("Double", Material("Cylinder"));
         Run(0.2f);
         Assert.Equal("Cylinder", Material("Cylinder"));
-        Engine.Touch(player, GameObject.Find("Capsule(Clone)"));
+        Collect(1);
         Assert.Equal("Score - 3", Label("Score"));
     }
 
