@@ -101,8 +101,8 @@ WriteLine("-- 3. Hit by a bullet with no shield, 8. restart");
 Engine.Touch(player, bullet);
 WriteLine($"{Label("GameOver")}; {Label("Highscore")}; player active: {player.activeSelf}; explosions: {Count("Explosion(Clone)")}; bullet back at {bullet.transform.position}");
 Run(0.1f);
-WriteLine($"restart buttons: {Count("Play(Clone)")}; clicking one");
-GameObject.Find("Play(Clone)").GetComponent<Button>().onClick.Invoke();
+WriteLine($"restart buttons made: {Count("Play(Clone)")}; clicking the one shown");
+GameObject.Find("Play").GetComponent<Button>().onClick.Invoke();
 Engine.Frame();
 WriteLine($"fresh round: {Label("Score")}; player at {GameObject.Find("Cube").transform.position}; high score kept: {PlayerPrefs.GetInt("highscore", 0)}");
 

@@ -44,9 +44,9 @@ public class CameraController : MonoBehaviour
         background = GameObject.Find("Background");
         bg = background.GetComponent<AudioSource>();
         bg.clip = bgmusic;
-        DontDestroyOnLoad(bg);
         if (!soundStart)
         {
+            DontDestroyOnLoad(bg);
             bg.Play();
             soundStart = true;
         }
@@ -116,7 +116,7 @@ public class CameraController : MonoBehaviour
         {
             play.gameObject.SetActive(true);
             GameObject newbutton = Instantiate(play);
-            Button button = newbutton.GetComponent<Button>();
+            Button button = play.GetComponent<Button>();
             button.onClick.AddListener(() => { Restart(); });
             active = 1;
         }

@@ -178,7 +178,10 @@ public class PlayerController : MonoBehaviour
     void moveCharacter(Vector2 direction)
     {
         player.transform.Translate(new Vector3(direction.x, 0, direction.y) * speed * Time.deltaTime);
-        player.transform.rotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.y));
+        if (direction.x != 0 || direction.y != 0)
+        {
+            player.transform.rotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.y));
+        }
     }
 
     private void OnTriggerEnter(Collider other)
@@ -202,7 +205,7 @@ public class PlayerController : MonoBehaviour
                 PlayerPrefs.SetInt("highscore", count);
                 highscore = count;
             }
-            if (count % 10 == 0)
+            if (count % 10 == 0 || (doubleTime > 0 && count % 10 == 1))
             {
                 float val1 = UnityEngine.Random.Range(-6, 6);
                 float val2 = UnityEngine.Random.Range(-6, 6);

@@ -161,7 +161,7 @@ public class JobTests
         Engine.Touch(player, Place(meteor));
         Run(0.1f);
         Assert.Equal(1, Count("Play(Clone)"));
-        GameObject.Find("Play(Clone)").GetComponent<Button>().onClick.Invoke();
+        GameObject.Find("Play").GetComponent<Button>().onClick.Invoke();
         Engine.Frame();
 
         Assert.NotSame(player, GameObject.Find("Cube"));

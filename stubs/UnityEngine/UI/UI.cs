@@ -15,6 +15,9 @@ namespace UnityEngine.UI
     {
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
+        /// <summary>A copy has its own click event, without the listeners added at run time.</summary>
+        internal override Component CloneFor(GameObject owner) => new Button { gameObject = owner };
+
         public class ButtonClickedEvent
         {
             Action listeners;
