@@ -141,6 +141,8 @@ public static class Game
 
     public static int Count(string name) => Engine.Objects.Count(gameObject => gameObject.activeSelf && gameObject.name == name);
 
+    public static bool Gone(GameObject gameObject) => !Engine.Objects.Contains(gameObject);
+
     public static GameObject Place(GameObject prefab) => Object.Instantiate(prefab, new Vector3(1f, 0.5f, 1f), Quaternion.identity);
 
     public static readonly string[] spawns = { "HugeMeteor(Clone)", "TimeSlower(Clone)", "TimeFaster(Clone)", "Heart(Clone)", "Star(Clone)" };

@@ -111,5 +111,3 @@ var before = GameObject.Find("Cube");
 GameObject.Find("Restart").GetComponent<Button>().onClick.Invoke();
 Engine.Frame();
 WriteLine($"scene {SceneManager.GetActiveScene().name} reloaded: a new player: {GameObject.Find("Cube") != before}; {Label("Score")}");
-
-static bool Gone(GameObject gameObject) => !Engine.Objects.Contains(gameObject);

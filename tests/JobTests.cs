@@ -200,7 +200,7 @@ public class JobTests
         var powerUps = new[] { timeSlower, timeFaster, heart, star }.Select(Place).ToList();
         powerUps.ForEach(powerUp => Engine.Touch(falling, powerUp));
         Engine.Touch(falling, GameObject.Find("Floor"));
-        return powerUps.Append(falling).All(gone => !Engine.Objects.Contains(gone));
+        return powerUps.Append(falling).All(Gone);
     }
 
     [Fact]
