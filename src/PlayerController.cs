@@ -144,7 +144,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(MOUSE))
         {
             if(!touchStart)
             {
@@ -153,7 +153,7 @@ public class PlayerController : MonoBehaviour
             touchStart = true;
         }
 
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButton(MOUSE))
         {
             touchStart = true;
             pointB = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
