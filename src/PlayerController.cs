@@ -39,8 +39,8 @@ public class PlayerController : MonoBehaviour
     public AudioClip fast;
     public AudioClip coins;
 
-    AudioSource aScorce;
-    AudioSource auScorce;
+    AudioSource coinSource;
+    AudioSource explosionSource;
     AudioSource shieldCollSource;
     AudioSource shieldDestSource;
     AudioSource slowSource;
@@ -97,8 +97,8 @@ public class PlayerController : MonoBehaviour
         slower = GameObject.Find("Slow");
         faster = GameObject.Find("Fast");
         coinObject = GameObject.Find("Coin");
-        aScorce = obj.GetComponent<AudioSource>();
-        auScorce = explode.GetComponent<AudioSource>();
+        coinSource = obj.GetComponent<AudioSource>();
+        explosionSource = explode.GetComponent<AudioSource>();
         shieldCollSource = shieldCollObj.GetComponent<AudioSource>();
         shieldDestSource = shieldDestObj.GetComponent<AudioSource>();
         slowSource = slower.GetComponent<AudioSource>();
@@ -214,8 +214,8 @@ public class PlayerController : MonoBehaviour
                 Instantiate(meteor, pos, Quaternion.identity);
             }
             countT.text = "Score - " + count.ToString();
-            aScorce.clip = coin;
-            aScorce.Play();
+            coinSource.clip = coin;
+            coinSource.Play();
 
         }
         else if (other.gameObject.CompareTag("Meteor"))
@@ -231,8 +231,8 @@ public class PlayerController : MonoBehaviour
                 high.text = "Highscore - " + highscore.ToString();
                 game = 0;
                 gameObject.SetActive(false);
-                auScorce.clip = explosionAu;
-                auScorce.Play();
+                explosionSource.clip = explosionAu;
+                explosionSource.Play();
             }
             else
             {
@@ -257,8 +257,8 @@ public class PlayerController : MonoBehaviour
                     Instantiate(explosion, transform.position, Quaternion.identity);
                     played = 1;
                 }
-                auScorce.clip = explosionAu;
-                auScorce.Play();
+                explosionSource.clip = explosionAu;
+                explosionSource.Play();
             }
             else
             {
