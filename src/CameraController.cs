@@ -69,42 +69,42 @@ public class CameraController : MonoBehaviour
         {
             // The integer overload of Random.Range excludes its maximum, so these are whole
             // numbers from -5 to 4 and from 20 to 24.
-            float z = Random.Range(-5, 5);
             float x = Random.Range(-5, 5);
+            float z = Random.Range(-5, 5);
             float y = Random.Range(20, 25);
-            pos = new Vector3(z, y, x);
+            pos = new Vector3(x, y, z);
             Instantiate(hMeteor, pos, Quaternion.identity);
         }
         if (rand <= 0.0003f)
         {
-            float z = Random.Range(-5, 5);
             float x = Random.Range(-5, 5);
+            float z = Random.Range(-5, 5);
             float y = 0.5f; ;
-            pos = new Vector3(z, y, x);
+            pos = new Vector3(x, y, z);
             Instantiate(timeSlower, pos, Quaternion.Euler(-90f,0f,0f));
         }
         if (rand >= 0.0003f && rand <= 0.0006f)
         {
-            float z = Random.Range(-5, 5);
             float x = Random.Range(-5, 5);
+            float z = Random.Range(-5, 5);
             float y = 0.5f; ;
-            pos = new Vector3(z, y, x);
+            pos = new Vector3(x, y, z);
             Instantiate(timeFaster, pos, Quaternion.Euler(-90f, 0f, 0f));
         }
         if (rand > 0.0006f && rand <= 0.00078f)
         {
-            float z = Random.Range(-5, 5);
             float x = Random.Range(-5, 5);
+            float z = Random.Range(-5, 5);
             float y = 0.7f; ;
-            pos = new Vector3(z, y, x);
+            pos = new Vector3(x, y, z);
             Instantiate(heart, pos, Quaternion.Euler(-90f, 0f, 0f));
         }
         if (rand >= 0.0008f && rand <= 0.0011f)
         {
-            float z = Random.Range(-5, 5);
             float x = Random.Range(-5, 5);
+            float z = Random.Range(-5, 5);
             float y = 0.7f; ;
-            pos = new Vector3(z, y, x);
+            pos = new Vector3(x, y, z);
             Instantiate(twoTimes, pos, Quaternion.Euler(-90f, 0f, 0f));
         }
         if (player.gameObject.activeSelf == true)
