@@ -79,7 +79,7 @@ public class CameraController : MonoBehaviour
         {
             float x = Random.Range(-5, 5);
             float z = Random.Range(-5, 5);
-            float y = 0.5f; ;
+            float y = 0.5f;
             pos = new Vector3(x, y, z);
             Instantiate(timeSlower, pos, Quaternion.Euler(-90f,0f,0f));
         }
@@ -87,7 +87,7 @@ public class CameraController : MonoBehaviour
         {
             float x = Random.Range(-5, 5);
             float z = Random.Range(-5, 5);
-            float y = 0.5f; ;
+            float y = 0.5f;
             pos = new Vector3(x, y, z);
             Instantiate(timeFaster, pos, Quaternion.Euler(-90f, 0f, 0f));
         }
@@ -95,7 +95,7 @@ public class CameraController : MonoBehaviour
         {
             float x = Random.Range(-5, 5);
             float z = Random.Range(-5, 5);
-            float y = 0.7f; ;
+            float y = 0.7f;
             pos = new Vector3(x, y, z);
             Instantiate(heart, pos, Quaternion.Euler(-90f, 0f, 0f));
         }
@@ -103,7 +103,7 @@ public class CameraController : MonoBehaviour
         {
             float x = Random.Range(-5, 5);
             float z = Random.Range(-5, 5);
-            float y = 0.7f; ;
+            float y = 0.7f;
             pos = new Vector3(x, y, z);
             Instantiate(twoTimes, pos, Quaternion.Euler(-90f, 0f, 0f));
         }
