@@ -115,7 +115,7 @@ public class CameraController : MonoBehaviour
         if (player.gameObject.activeSelf == false && active == 0)
         {
             play.gameObject.SetActive(true);
-            GameObject newbutton = Instantiate(play);
+            Instantiate(play);
             Button button = play.GetComponent<Button>();
             button.onClick.AddListener(() => { Restart(); });
             active = 1;
