@@ -11,12 +11,12 @@ using static System.Console;
 
 Game.Setup();
 SceneManager.LoadScene(0);
-WriteLine("-- 6. Scene " + SceneManager.GetActiveScene().name + " loaded: the music starts");
+WriteLine("-- Scene " + SceneManager.GetActiveScene().name + " loaded: the music starts");
 Engine.Frame();
 var player = GameObject.Find("Cube");
 var floor = GameObject.Find("Floor");
 
-WriteLine("-- 1. Drag to move, 5. the camera follows");
+WriteLine("-- Drag to move, the camera follows");
 Input.mousePosition = new Vector3(100f, 100f, 0f);
 Input.held = true;
 Run(0.04f);
@@ -26,12 +26,12 @@ Input.held = false;
 Run(0.1f);
 WriteLine($"player at {player.transform.position} facing {player.transform.rotation.eulerAngles}; camera at {GameObject.Find("Main Camera").transform.position}");
 
-WriteLine("-- 2. Collect a capsule");
+WriteLine("-- Collect a capsule");
 var first = GameObject.Find("Capsule");
 Engine.Touch(player, first);
 WriteLine($"{Label("Score")}; capsule hidden: {!first.activeSelf}; new capsules: {Count("Capsule(Clone)")}; coin effects: {Count("CoinEffect(Clone)")}; high score saved: {PlayerPrefs.GetInt("highscore", 0)}");
 
-WriteLine("-- 4. Double score, 14. effects removed after their lifeTime");
+WriteLine("-- Double score, effects removed after their lifeTime");
 Engine.Touch(player, Place(star));
 WriteLine($"cylinder {Material("Cylinder")}");
 Engine.Touch(player, GameObject.Find("Capsule(Clone)"));
@@ -39,13 +39,13 @@ WriteLine($"{Label("Score")}; coin effects: {Count("CoinEffect(Clone)")}");
 Run(5.2f);
 WriteLine($"5.2 s later: cylinder {Material("Cylinder")}; coin effects: {Count("CoinEffect(Clone)")}");
 
-WriteLine("-- 2. The tenth point drops a meteor");
+WriteLine("-- The tenth point drops a meteor");
 while (Label("Score") != "Score - 10")
     Engine.Touch(player, GameObject.Find("Capsule(Clone)"));
 var falling = GameObject.Find("Meteor(Clone)");
 WriteLine($"{Label("Score")}; a meteor drops from {falling.transform.position}");
 
-WriteLine("-- 4. Slow and fast time");
+WriteLine("-- Slow and fast time");
 Engine.Touch(player, Place(timeSlower));
 WriteLine($"time scale {Time.timeScale}, cylinder {Material("Cylinder")}");
 Run(4.4f);
@@ -55,13 +55,13 @@ WriteLine($"time scale {Time.timeScale}, cylinder {Material("Cylinder")}");
 Run(3.2f);
 WriteLine($"4 s of game time later: time scale {Time.timeScale}, cylinder {Material("Cylinder")}");
 
-WriteLine("-- 4. A shield, 3. spent on the meteor");
+WriteLine("-- A shield, spent on the meteor");
 Engine.Touch(player, Place(heart));
 WriteLine($"player {Material("Cube")}");
 Engine.Touch(player, falling);
 WriteLine($"player {Material("Cube")}, still playing: {player.activeSelf}; plasma effects: {Count("Plasma(Clone)")}");
 
-WriteLine("-- 11. The meteor removes power-ups, then lands");
+WriteLine("-- The meteor removes power-ups, then lands");
 var slower = Place(timeSlower);
 var shield = Place(heart);
 Engine.Touch(falling, slower);
@@ -69,17 +69,17 @@ Engine.Touch(falling, shield);
 Engine.Touch(falling, floor);
 WriteLine($"power-ups removed: {Gone(slower)}, {Gone(shield)}; meteor removed: {Gone(falling)}; a new one falls from {GameObject.Find("Meteor(Clone)").transform.position}");
 
-WriteLine("-- 7. The camera spawns huge meteors and power-ups");
+WriteLine("-- The camera spawns huge meteors and power-ups");
 WriteLine($"after {RunUntilAllSpawned()} frames: " + string.Join(", ", spawns.Select(name => $"{Count(name)} {name} at {GameObject.Find(name)?.transform.position}")));
 
-WriteLine("-- 12. A huge meteor removes a power-up, then lands");
+WriteLine("-- A huge meteor removes a power-up, then lands");
 var huge = GameObject.Find("HugeMeteor(Clone)");
 var spawnedStar = GameObject.Find("Star(Clone)");
 Engine.Touch(huge, spawnedStar);
 Engine.Touch(huge, floor);
 WriteLine($"star removed: {Gone(spawnedStar)}; huge meteor removed: {Gone(huge)}");
 
-WriteLine("-- 10. A bullet, 13. the capsule spins");
+WriteLine("-- A bullet; the capsule spins");
 var bullet = GameObject.Find("Bullet");
 Engine.Touch(bullet, GameObject.Find("Walls"));
 WriteLine($"bullet hit the walls: back at {bullet.transform.position}");
@@ -88,7 +88,7 @@ var turned = spin.rotation.eulerAngles;
 Run(0.2f);
 WriteLine($"10 frames later the bullet is at {bullet.transform.position}; the capsule turned by {spin.rotation.eulerAngles - turned}");
 
-WriteLine("-- 15. A hose sprays a crate, then the fire");
+WriteLine("-- A hose sprays a crate, then the fire");
 var fire = GameObject.Find("Fire").GetComponent<ParticleSystem>();
 var hose = GameObject.Find("Hose").GetComponent<ParticleSystem>();
 WriteLine($"fire burning: {fire.isPlaying}");
@@ -97,7 +97,7 @@ WriteLine($"crate sprayed: fire burning: {fire.isPlaying}");
 Engine.Spray(hose, fire.gameObject);
 WriteLine($"fire sprayed: fire burning: {fire.isPlaying}");
 
-WriteLine("-- 3. Hit by a bullet with no shield, 8. restart");
+WriteLine("-- Hit by a bullet with no shield, restart");
 Engine.Touch(player, bullet);
 WriteLine($"{Label("GameOver")}; {Label("Highscore")}; player active: {player.activeSelf}; explosions: {Count("Explosion(Clone)")}; bullet back at {bullet.transform.position}");
 Run(0.1f);
@@ -106,7 +106,7 @@ GameObject.Find("Play").GetComponent<Button>().onClick.Invoke();
 Engine.Frame();
 WriteLine($"fresh round: {Label("Score")}; player at {GameObject.Find("Cube").transform.position}; high score kept: {PlayerPrefs.GetInt("highscore", 0)}");
 
-WriteLine("-- 9. The Restart button");
+WriteLine("-- The Restart button");
 var before = GameObject.Find("Cube");
 GameObject.Find("Restart").GetComponent<Button>().onClick.Invoke();
 Engine.Frame();

@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_DragMovesThePlayerTowardThePointerAtSpeed()
+    public void DragMovesThePlayerTowardThePointerAtSpeed()
     {
         Input.mousePosition = new Vector3(0f, 0f, 0f);
         Input.held = true;
@@ -62,7 +62,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_CollectingACapsuleScoresAndReplacesIt()
+    public void CollectingACapsuleScoresAndReplacesIt()
     {
         var capsule = GameObject.Find("Capsule");
         string log = Log(() => Engine.Touch(player, capsule));
@@ -78,7 +78,7 @@ public class JobTests
     [Theory]
     [InlineData("Meteor")]
     [InlineData("Bullet")]
-    public void Job3_AHitSpendsAShieldThenEndsTheGame(string tag)
+    public void AHitSpendsAShieldThenEndsTheGame(string tag)
     {
         var hit = tag == "Meteor" ? Place(meteor) : GameObject.Find("Bullet");
         Collect(2);
@@ -103,7 +103,7 @@ public class JobTests
     [InlineData("FastTime", "Fast plays fast", 1.3f, "Cylinder", "Purple", "PurpleEffect(Clone)")]
     [InlineData("Heart", "Coll plays shieldColl", 1f, "Cube", "Shield", "Plasma(Clone)")]
     [InlineData("Star", "Coin plays coins", 1f, "Cylinder", "Double", "GreenEffect(Clone)")]
-    public void Job4_APowerUpTakesEffect(string tag, string sound, float timeScale, string swapped, string material, string effect)
+    public void APowerUpTakesEffect(string tag, string sound, float timeScale, string swapped, string material, string effect)
     {
         var prefab = new[] { timeSlower, timeFaster, heart, star }.First(made => made.CompareTag(tag));
         var powerUp = Place(prefab);
@@ -117,7 +117,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_TheCameraKeepsItsOffsetFromThePlayer()
+    public void TheCameraKeepsItsOffsetFromThePlayer()
     {
         var camera = GameObject.Find("Main Camera").transform;
         var offset = camera.position - player.transform.position;
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_TheMusicStartsOncePerRun()
+    public void TheMusicStartsOncePerRun()
     {
         // As at the start of a run, before any scene has played the music.
         typeof(CameraController).GetField("soundStart", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
@@ -144,7 +144,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_TheCameraSpawnsHugeMeteorsAndPowerUps()
+    public void TheCameraSpawnsHugeMeteorsAndPowerUps()
     {
         RunUntilAllSpawned();
 
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_AfterDeathTheRestartButtonStartsAFreshRound()
+    public void AfterDeathTheRestartButtonStartsAFreshRound()
     {
         Collect(3);
         Engine.Touch(player, Place(meteor));
@@ -170,7 +170,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_RestartGameReloadsTheActiveScene()
+    public void RestartGameReloadsTheActiveScene()
     {
         GameObject.Find("Restart").GetComponent<Button>().onClick.Invoke();
 
@@ -179,7 +179,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_ABulletMovesLevelAndGoesBackToItsStart()
+    public void ABulletMovesLevelAndGoesBackToItsStart()
     {
         var bullet = GameObject.Find("Bullet");
         Engine.Touch(bullet, GameObject.Find("Walls"));
@@ -204,21 +204,21 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_AMeteorRemovesPowerUpsAndRespawnsOnTheFloor()
+    public void AMeteorRemovesPowerUpsAndRespawnsOnTheFloor()
     {
         Assert.True(LandsAfterRemovingPowerUps(meteor));
         Assert.InRange(GameObject.Find("Meteor(Clone)").transform.position.y, 4f, 7f);
     }
 
     [Fact]
-    public void Job12_AHugeMeteorRemovesPowerUpsAndItselfOnTheFloor()
+    public void AHugeMeteorRemovesPowerUpsAndItselfOnTheFloor()
     {
         Assert.True(LandsAfterRemovingPowerUps(hugeMeteor));
         Assert.Equal(0, Count("HugeMeteor(Clone)"));
     }
 
     [Fact]
-    public void Job13_TheCapsuleSpins()
+    public void TheCapsuleSpins()
     {
         var spin = GameObject.Find("Capsule").transform;
         var before = spin.rotation.eulerAngles;
@@ -228,7 +228,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_AnEffectIsRemovedAfterItsLifeTime()
+    public void AnEffectIsRemovedAfterItsLifeTime()
     {
         Collect(1);
         Run(4.9f);
@@ -238,7 +238,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_TheHosePutsOutTheFireAndLeavesOthersAlone()
+    public void TheHosePutsOutTheFireAndLeavesOthersAlone()
     {
         var fire = GameObject.Find("Fire").GetComponent<ParticleSystem>();
         var hose = GameObject.Find("Hose").GetComponent<ParticleSystem>();
